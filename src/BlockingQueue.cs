@@ -61,7 +61,10 @@ namespace PCServer
         }
         public void clear()
         {
-            blockingQ.Clear();
+            lock (blockingQ)
+            {
+                blockingQ.Clear();
+            }
         }
     }
 }
