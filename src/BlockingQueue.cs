@@ -9,8 +9,7 @@ namespace PCServer
         private ManualResetEvent ev;
         public BlockingQueue()
         {
-            Queue iqueue = new Queue();
-            blockingQ = iqueue;
+            blockingQ = new Queue();
             ev = new ManualResetEvent(false);
         }
         public void enQ(string msg)
